@@ -1,0 +1,14 @@
+/*
+ * Fixed identifiers: the add-on's system name and the plugin folder derived from it.
+ */
+using Nop.Core;
+using Nop.Services.Logging;
+
+namespace MelveVo.Plugin.Misc.CookieScript;
+
+public static class PluginLog
+{
+    public const int ReleaseVersion = 100;
+    public static string SystemName => "MelveVo.CookieScript";
+    public static string Folder => $"~/Plugins/{SystemName}/";
+}
