@@ -68,6 +68,17 @@ public class CookieScriptPlugin : BasePlugin, IMiscPlugin
     }
 
     /// <summary>
+    /// Update the plugin: adds the missing texts and keeps those an admin edited.
+    /// </summary>
+    /// <returns>A task that represents the asynchronous operation.</returns>
+    public override async Task UpdateAsync(string currentVersion, string targetVersion)
+    {
+        await InstallLocaleResources.UpdateAsync();
+
+        await base.UpdateAsync(currentVersion, targetVersion);
+    }
+
+    /// <summary>
     /// Uninstall the plugin.
     /// </summary>
     /// <returns>A task that represents the asynchronous operation.</returns>
