@@ -26,6 +26,8 @@ public class CookieScriptSettingsController : BasePluginController
     private readonly ISettingService _settingService;
     private readonly IStoreContext _storeContext;
 
+    private static string ViewPath => $"{PluginLog.Folder}Views/Configure.cshtml";
+
     #endregion
 
     #region Ctor
@@ -67,7 +69,7 @@ public class CookieScriptSettingsController : BasePluginController
             model.GoogleConsentMode_OverrideForStore = await _settingService.SettingExistsAsync(settings, x => x.GoogleConsentMode, storeScope);
         }
 
-        return View($"{PluginLog.Folder}Views/Configure.cshtml", model);
+        return View(ViewPath, model);
     }
 
     /// <summary>
@@ -84,7 +86,7 @@ public class CookieScriptSettingsController : BasePluginController
                 await _localizationService.GetResourceAsync("Admin.MelveVo.Plugin.Misc.CookieScript.Settings.ScriptUrl.Invalid"));
             model.ActiveStoreScopeConfiguration = storeScope;
 
-            return View($"{PluginLog.Folder}Views/Configure.cshtml", model);
+            return View(ViewPath, model);
         }
 
         var settings = await _settingService.LoadSettingAsync<CookieScriptSettings>(storeScope);

@@ -67,7 +67,7 @@ public interface IStoreContext
 
 public class StoreContext : IStoreContext
 {
-    public Store CurrentStore { get; set; } = new() { Id = 1 };
+    public Store CurrentStore { get; } = new() { Id = 1 };
 
     public int ActiveStoreScopeConfiguration { get; set; }
 
