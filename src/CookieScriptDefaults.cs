@@ -23,12 +23,10 @@ public static class CookieScriptDefaults
     /// Matches CookieScript embed snippets and captures the host, the 32-char banner ID and
     /// the optional query string of the <c>{host}/s/{ID}.js</c> URL.
     /// </summary>
-    private static readonly Regex SnippetRegex = new(
-        @"(?:(?:https?:)?//|^)((?:[a-z0-9-]+\.)*cookie-script\.com)/s/([a-f0-9]{32})\.js(\?[A-Za-z0-9=&%_.,+~\-]*)?",
-        RegexOptions.IgnoreCase | RegexOptions.Compiled);
+    private static readonly Regex SnippetRegex = new(SnippetPattern, RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
     /// <summary>Matches a bare 32-character hexadecimal banner ID.</summary>
-    private static readonly Regex IdRegex = new("^[a-f0-9]{32}$", RegexOptions.IgnoreCase | RegexOptions.Compiled);
+    private static readonly Regex IdRegex = new(IdPattern, RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
     /// <summary>Gets the CDN host that serves the banner scripts.</summary>
     public static string CdnHost => "cdn.cookie-script.com";
