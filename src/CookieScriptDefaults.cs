@@ -5,7 +5,6 @@
  * the fixed CDN host. Both paths fill the same protocol-relative ScriptUrlFormat, so every stored
  * address starts with "//" and has no scheme. The other members are fixed addresses and anchors.
  */
-using System;
 using System.Net;
 using System.Text.RegularExpressions;
 

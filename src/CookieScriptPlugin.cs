@@ -5,7 +5,6 @@
  */
 using System.Threading.Tasks;
 using Nop.Core;
-using Nop.Services.Common;
 using Nop.Services.Configuration;
 using Nop.Services.Plugins;
 

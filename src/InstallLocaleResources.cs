@@ -12,7 +12,6 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using Nop.Core;
-using Nop.Core.Caching;
 using Nop.Core.Domain.Localization;
 using Nop.Core.Infrastructure;
 using Nop.Data;
@@ -191,7 +190,7 @@ public class InstallLocaleResources
         var languageService = EngineContext.Current.Resolve<ILanguageService>();
         var localizationService =
             EngineContext.Current.Resolve<ILocalizationService>();
-        var fileProvider = EngineContext.Current.Resolve<Nop.Core.Infrastructure.INopFileProvider>();
+        var fileProvider = EngineContext.Current.Resolve<INopFileProvider>();
 
         var resources = new Dictionary<string, List<LocalizedValue>>();
         foreach (var filePath in fileProvider.EnumerateFiles(fileProvider.MapPath(fileFolder), "*.xml"))

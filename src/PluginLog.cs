@@ -1,8 +1,6 @@
 /*
  * Fixed identifiers: the add-on's system name and the plugin folder derived from it.
  */
-using Nop.Core;
-using Nop.Services.Logging;
 
 namespace MelveVo.Plugin.Misc.CookieScript;
 

@@ -4,7 +4,6 @@
  * display names are resource keys that contain the plugin namespace, so UnInstallAsync's substring
  * mask removes them as well.
  */
-using System.ComponentModel.DataAnnotations;
 using Nop.Web.Framework.Models;
 using Nop.Web.Framework.Mvc.ModelBinding;
 
