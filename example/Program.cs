@@ -45,11 +45,11 @@ var app = builder.Build();
 EngineContext.Current = new EngineContext(app.Services);
 
 await app.Services.GetRequiredService<CookieScriptPlugin>().InstallAsync();
-app.Logger.LogInformation("Installed plugin {SystemName}", PluginLog.SystemName);
+app.Logger.LogInformation("Installed plugin {SystemName}", PluginInfo.SystemName);
 
 app.MapControllerRoute("areas", "{area:exists}/{controller}/{action}");
 app.MapGet("/Admin", (CookieScriptPlugin plugin) => Results.Content(
-    $"<!DOCTYPE html><html><body><h1>Plugins</h1><p>{PluginLog.SystemName} " +
+    $"<!DOCTYPE html><html><body><h1>Plugins</h1><p>{PluginInfo.SystemName} " +
     $"<a href=\"{plugin.GetConfigurationPageUrl()}\">Configure</a></p></body></html>", "text/html"));
 app.MapGet("/", async (IEventPublisher eventPublisher, INopHtmlHelper nopHtmlHelper) =>
 {

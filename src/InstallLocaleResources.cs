@@ -185,7 +185,7 @@ public class InstallLocaleResources
     private static async Task InstallLanguageResourceAsync(bool isUpdateIfFound)
     {
         // This resolves to "~/Plugins/MelveVo.CookieScript/Resources/".
-        var fileFolder = PluginLog.Folder + "Resources/";
+        var fileFolder = PluginInfo.Folder + "Resources/";
 
         var languageService = EngineContext.Current.Resolve<ILanguageService>();
         var localizationService =

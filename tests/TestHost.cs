@@ -27,7 +27,7 @@ internal static class TestHost
             return host;
 
         var root = Directory.CreateTempSubdirectory().FullName;
-        var folder = Directory.CreateDirectory(Path.Combine(root, "Plugins", PluginLog.SystemName, "Resources"));
+        var folder = Directory.CreateDirectory(Path.Combine(root, "Plugins", PluginInfo.SystemName, "Resources"));
         foreach (var (culture, xml) in resourceFiles)
             File.WriteAllText(Path.Combine(folder.FullName, $"Resources.{culture}.xml"), xml);
 

@@ -26,7 +26,7 @@ public class CookieScriptSettingsController : BasePluginController
     private readonly ISettingService _settingService;
     private readonly IStoreContext _storeContext;
 
-    private static string ViewPath => $"{PluginLog.Folder}Views/Configure.cshtml";
+    private static string ViewPath => $"{PluginInfo.Folder}Views/Configure.cshtml";
 
     #endregion
 

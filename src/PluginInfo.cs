@@ -4,7 +4,7 @@
 
 namespace MelveVo.Plugin.Misc.CookieScript;
 
-public static class PluginLog
+public static class PluginInfo
 {
     public const int ReleaseVersion = 100;
     public static string SystemName => "MelveVo.CookieScript";
