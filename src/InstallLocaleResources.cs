@@ -9,7 +9,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using System.Xml;
 using Nop.Core;
 using Nop.Core.Domain.Localization;
@@ -195,8 +194,6 @@ public class InstallLocaleResources
         var resources = new Dictionary<string, List<LocalizedValue>>();
         foreach (var filePath in fileProvider.EnumerateFiles(fileProvider.MapPath(fileFolder), "*.xml"))
         {
-            var mess = new StringBuilder();
-            mess.AppendLine($"{nameof(InstallLocaleResources)}. Install. filePath={filePath}");
             var filename = Path.GetFileName(filePath);
             // The minimum length of 19 is "Resources." (10), a 5-character culture and ".xml" (4);
             // for example "Resources.pl-PL.xml" gives "pl-PL" at offset 10.
@@ -204,7 +201,6 @@ public class InstallLocaleResources
                 filename.Length >= 10 + 5 + 4)
             {
                 var languageCode = filename.Substring(10, 5);
-                mess.AppendLine($"    {nameof(languageCode)}={languageCode}");
                 var resourceName = "";
                 var resourceString = "";
                 using var xmlReader = new XmlTextReader(filePath);
@@ -237,8 +233,6 @@ public class InstallLocaleResources
                                 resourceString = xmlReader.Value.Trim();
                                 if (!string.IsNullOrWhiteSpace(resourceName))
                                 {
-                                    mess.AppendLine(
-                                        $"    {nameof(languageCode)}={languageCode}, ResourceName={resourceName}, ResourceValue={resourceString}");
                                     var lv = new LocalizedValue
                                         { LanguageCode = languageCode, ResourceValue = resourceString };
                                     if (resources.ContainsKey(resourceName))
