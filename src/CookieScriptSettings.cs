@@ -15,7 +15,7 @@ public class CookieScriptSettings : ISettings
     public bool Enabled { get; set; }
 
     /// <summary>
-    /// Gets or sets a value banner script URL.
+    /// Gets or sets the banner script URL.
     /// </summary>
     public string ScriptUrl { get; set; }
 
